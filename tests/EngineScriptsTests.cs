@@ -1,0 +1,206 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class EngineScriptsTests : TestHost
+{
+	[Fact]
+	public void CarCamAroundOrbitsTheTargetAndLooksAtItsGroundPoint()
+	{
+		var target = Make("car").transform;
+		target.position = new Vector3(10, 2, 20);
+		var cam = Make("cam", null, typeof(CarCamAround)).GetComponent<CarCamAround>();
+		cam.target = target;
+		var idle = Make("idle", null, typeof(CarCamAround)).transform;
+		idle.position = new Vector3(1, 2, 3);
+		Host.RunFrames(120);
+		Vector3 pos = cam.transform.position, off = pos - target.position;
+		Assert.Equal(2f, cam.rot, 3);
+		Assert.Equal(1.25 * (1 - Math.Pow(179 / 180.0, 120)), pos.y, 3);
+		Assert.InRange(Mathf.Atan2(off.x, off.z) * Mathf.Rad2Deg, 75f, 79f);
+		Assert.InRange(new Vector2(off.x, off.z).magnitude, 4.9f, 5.01f);
+		Assert.True((cam.transform.forward - (new Vector3(10, 0, 20) - pos).normalized).magnitude < 1e-4f);
+		Assert.Equal(new Vector3(1, 2, 3), idle.position);
+		Assert.Equal(0f, idle.GetComponent<CarCamAround>().rot);
+	}
+
+	[Fact]
+	public void FlyCamFliesThroughTheWaypointsAndWraps()
+	{
+		FlyCam fly = null;
+		Host.Build(() =>
+		{
+			var path = Make("path", null, typeof(WaypointCam)).transform;
+			Make("a", path).transform.position = new Vector3(0, 0, 10);
+			Make("b", path).transform.position = new Vector3(10, 0, 10);
+			fly = Make("fly", null, typeof(FlyCam)).GetComponent<FlyCam>();
+			fly.rotateSpeed = 60;
+			fly.magnitudeMax = 2;
+		});
+		Assert.Equal(new[] { "a", "b" }, Array.ConvertAll(WaypointCam.waypoints, t => t.name));
+		var faced = new List<string>();
+		for (int i = 0; i < 200; i++)
+		{
+			Host.RunFrames(1);
+			foreach (var w in WaypointCam.waypoints)
+				if (Vector3.Dot(fly.transform.forward, (w.position - fly.transform.position).normalized) > 0.9999f && (faced.Count == 0 || faced[^1] != w.name)) faced.Add(w.name);
+		}
+		Assert.Equal(new[] { "a", "b", "a" }, faced.GetRange(0, 3));
+
+		Host.Build(() => Make("empty", null, typeof(WaypointCam)));
+		var still = fly.transform.position;
+		Host.RunFrames(10);
+		Assert.Empty(WaypointCam.waypoints);
+		Assert.Equal(still, fly.transform.position);
+	}
+
+	[Fact]
+	public void DisableObjectsHidesTheRenderersWhileSomethingIsInside()
+	{
+		var house = Make("house", null, typeof(MeshRenderer));
+		var roof = Make("roof", house.transform, typeof(MeshRenderer)).GetComponent<Renderer>();
+		var zone = Make("zone", null, typeof(BoxCollider), typeof(DisableObjects));
+		zone.GetComponent<DisableObjects>().theObject = house;
+		var car = Make("car", null, typeof(BoxCollider)).GetComponent<Collider>();
+		Host.RunFrames(1);
+		zone.SendMessage("OnTriggerEnter", car);
+		Assert.False(house.GetComponent<Renderer>().enabled || roof.enabled);
+		zone.SendMessage("OnTriggerExit", car);
+		Assert.True(house.GetComponent<Renderer>().enabled && roof.enabled);
+	}
+
+	[Fact]
+	public void FenceBreaksLooseOnlyUnderAHardImpact()
+	{
+		var fence = Make("fence", null, typeof(BoxCollider), typeof(Fence));
+		var car = Make("car", null, typeof(BoxCollider), typeof(Rigidbody));
+		car.GetComponent<Rigidbody>().mass = 2;
+		Host.RunFrames(1);
+		fence.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, 0, 0.5f), collider = car.GetComponent<Collider>() });
+		Assert.Null(fence.GetComponent<Rigidbody>());
+		Assert.NotNull(fence.GetComponent<Fence>());
+		fence.SendMessage("OnCollisionEnter", new Collision { relativeVelocity = new Vector3(0, 0, 1), collider = car.GetComponent<Collider>() });
+		Assert.Equal(200f, fence.GetComponent<Rigidbody>().mass);
+		Assert.Null(fence.GetComponent<Fence>());
+	}
+
+	[Fact]
+	public void TrianglesSplitsTheGridIntoMeshesAndMeshContainerWritesEditsBack()
+	{
+		Triangles.Cleanup();
+		var meshes = Triangles.GetMeshes(320, 240);
+		Assert.Equal(4, meshes.Length);
+		Assert.Equal(11802, meshes[3].triangles.Length / 3);
+		Assert.Same(meshes, Triangles.GetMeshes(240, 320));
+
+		var first = meshes[0];
+		var c = new MeshContainer(first);
+		c.vertices[0] = new Vector3(5, 6, 7);
+		c.normals = new Vector3[c.vertices.Length];
+		c.normals[0] = Vector3.up;
+		Assert.NotEqual(new Vector3(5, 6, 7), first.vertices[0]);
+		c.Update();
+		Assert.Equal(new Vector3(5, 6, 7), first.vertices[0]);
+		Assert.Equal(Vector3.up, first.normals[0]);
+
+		Triangles.Cleanup();
+		Assert.False(Triangles.HasMeshes());
+		Assert.True(first == null);
+	}
+
+	[Fact]
+	public void GACachedRequestReportsItsAgeAndItsData()
+	{
+		long ticks = DateTime.Now.AddMilliseconds(-1500).Ticks;
+		var r = new GACachedRequest("{\"e\":1}", ticks);
+		Assert.InRange(long.Parse(r.Delay), 1500, 6500);
+		Assert.Equal(new List<string> { "{\"e\":1}", ticks.ToString() }, r.DataForJSON);
+	}
+
+	[Fact]
+	public void InstantiateCopiesAPrefabThatNeverRanPointingInsideTheCopyThenWakesIt()
+	{
+		Probe.log.Clear();
+		var ground = Make("ground").transform;
+		var prefab = Host.Prefab(() =>
+		{
+			var p = Make("tractor", null, typeof(Probe)).GetComponent<Probe>();
+			p.wheel = Make("wheel", p.transform).transform;
+			p.wheel.localPosition = new Vector3(0, 0, 1);
+			p.ground = ground;
+			p.list.Add(p.wheel);
+			p.part.t = p.wheel;
+			return p.gameObject;
+		});
+		Host.RunFrames(2);
+		Assert.Empty(Probe.log);
+		Assert.Null(GameObject.Find("tractor/wheel"));
+
+		var copy = Object.Instantiate(prefab, new Vector3(1, 2, 3), Quaternion.Euler(0, 90, 0)).GetComponent<Probe>();
+		Assert.Equal("tractor(Clone)", copy.name);
+		Assert.Equal(new[] { "Awake wheel", "OnEnable" }, Probe.log);
+		Assert.Same(copy.transform.GetChild(0), copy.wheel);
+		Assert.Same(GameObject.Find("tractor(Clone)/wheel").transform, copy.wheel);
+		Assert.Same(copy.wheel, copy.list[0]);
+		Assert.Same(copy.wheel, copy.part.t);
+		Assert.NotSame(prefab.GetComponent<Probe>().part, copy.part);
+		Assert.Same(ground, copy.ground);
+		Assert.True((copy.wheel.position - new Vector3(2, 2, 3)).magnitude < 1e-5f);
+
+		Probe.log.Clear();
+		Host.RunFrames(1);
+		copy.gameObject.SetActive(false);
+		Host.RunFrames(1);
+		copy.gameObject.SetActive(true);
+		Object.Destroy(copy.gameObject);
+		Assert.Equal(new[] { "Start", "Update", "LateUpdate", "OnDisable", "OnEnable", "OnDisable", "OnDestroy" }, Probe.log);
+		Assert.True(copy == null);
+	}
+
+	[Fact]
+	public void EulerAnglesTurnZThenXThenYAndReadBackWithin0To360()
+	{
+		Assert.True((Quaternion.Euler(90, 0, 90) * Vector3.right - Vector3.forward).magnitude < 1e-5f);
+		var e = Quaternion.Euler(-30, 200, 10).eulerAngles;
+		Assert.True((e - new Vector3(330, 200, 10)).magnitude < 1e-3f);
+	}
+
+	[Fact]
+	public void PlayerPrefsLastBetweenRuns()
+	{
+		PlayerPrefs.SetInt("money", 1500);
+		PlayerPrefs.SetFloat("fuel", 0.25f);
+		PlayerPrefs.SetString("name\tkey", "a\nb c");
+		Host.Reset(folder);
+		Assert.Equal(1500, PlayerPrefs.GetInt("money"));
+		Assert.Equal(0.25f, PlayerPrefs.GetFloat("fuel"));
+		Assert.Equal("a\nb c", PlayerPrefs.GetString("name\tkey"));
+		Assert.Equal(7, PlayerPrefs.GetInt("fuel", 7));
+		PlayerPrefs.DeleteAll();
+		Host.Reset(folder);
+		Assert.False(PlayerPrefs.HasKey("money"));
+	}
+
+	public class Probe : MonoBehaviour
+	{
+		public static List<string> log = new List<string>();
+		public Transform wheel, ground;
+		public List<Transform> list = new List<Transform>();
+		public Part part = new Part();
+		void Awake() { log.Add("Awake " + (wheel ? wheel.name : "-")); }
+		void OnEnable() { log.Add("OnEnable"); }
+		void Start() { log.Add("Start"); }
+		void Update() { log.Add("Update"); }
+		void LateUpdate() { log.Add("LateUpdate"); }
+		void OnDisable() { log.Add("OnDisable"); }
+		void OnDestroy() { log.Add("OnDestroy"); }
+	}
+
+	[Serializable]
+	public class Part
+	{
+		public Transform t;
+	}
+}

@@ -22,7 +22,7 @@ static class Program {
 	}
 
 	static void Send(string[] w) {
-		GameObject go = GameObject.Find(w[0]);
+		GameObject go = Find(w[0]);
 		object arg = null;
 		if (go == null) Console.WriteLine("no object " + w[0]);
 		else if (w.Length > 2 && !Arg(w[2], out arg)) Console.WriteLine("no object " + w[2]);
@@ -34,11 +34,20 @@ static class Program {
 		else if (float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out float f)) arg = f;
 		else if (bool.TryParse(s, out bool b)) arg = b;
 		else {
-			GameObject o = GameObject.Find(s);
+			GameObject o = Find(s);
 			arg = o == null ? null : o.GetComponent<Collider>();
 			return o != null;
 		}
 		return true;
+	}
+
+	// "path#N": the Nth active object at that path (several farms share one name)
+	static GameObject Find(string path) {
+		int at = path.LastIndexOf('#');
+		if (at < 0 || !int.TryParse(path.Substring(at + 1), out int n)) return GameObject.Find(path);
+		foreach (GameObject go in Host.SceneObjects)
+			if (go.activeInHierarchy && PathOf(go.transform) == path.Substring(0, at) && n-- == 0) return go;
+		return null;
 	}
 
 	static void Show() {

@@ -599,7 +599,7 @@ bool doneOnce=false;
         Level.SetTotalTime(Level.GetTotalTime()+playtime_seconds);
         // curr_tut is the next step to show, so the last shown step is stored. On load it is
         // restored and ShowNext is called while it is below 9.
-        Level.SetLastTutorial(tutorial.curr_tut-1);//curr_tut nexr to show
+        Level.SetLastTutorial(Mathf.Max(tutorial.curr_tut-1, 0));//curr_tut nexr to show
         Level.SetMoney(money);
         Level.SetCurrentTime(sky_script.Cycle.Hour);
         Level.SetMilk(animals.milk);

@@ -279,6 +279,18 @@ public class GameplayTests : TestHost {
 	}
 
 	[Fact]
+	public void ContinueAfterSavingAtTheFirstTutorialStepShowsIt() {
+		NewGame();
+		main.DrivingModeSet();
+		main.SaveGame();
+		MainMenu.ContinueGame();
+		main = GameObject.Find("main").GetComponent<MainGameplay>();
+		Host.RunFrames(200);
+		Assert.True(main.tutorial.tutorial_containers[0].activeSelf);
+		Assert.False(main.transition.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void MinimapZoomShowsTheWholeMapAndBack() {
 		NewGame(1);
 		Camera cam = main.Minimap_camera.GetComponent<Camera>();

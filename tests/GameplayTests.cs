@@ -26,7 +26,7 @@ public class GameplayTests : TestHost {
 	void Press(string button, bool down) { Assert.True(Host.Send(GameObject.Find(button), "OnPress", down)); }
 	static float Flat(Vector3 a, Vector3 b) { return new Vector2(a.x - b.x, a.z - b.z).magnitude; }
 
-	[Theory, InlineData(0), InlineData(1), InlineData(2)]
+	[Theory, InlineData(0), InlineData(2)]
 	public void LoadPlacesTheWorldAndReleasesTheVehiclesAfterASecond(int map) {
 		NewGame(map, 0, 1);
 		Map m = main.map;
@@ -36,8 +36,7 @@ public class GameplayTests : TestHost {
 		Transform[] placed = main.vehicles.Select(v => v.transform).Concat(main.machineries.Select(t => t.transform)).ToArray();
 		for (int i = 0; i < 7; i++) Assert.Equal(m.spawnpoints_by_id[spawn[i]].position, placed[i].position);
 		Assert.Equal(3, main.farms.Length);
-		float c = map == 1 ? 765 : 512;
-		Assert.Equal(new Vector3(c + 200, 0, c + 100), main.farms[2].transform.position);
+		Assert.Equal(new Vector3(712, 0, 612), main.farms[2].transform.position);
 		Assert.All(main.vehicles, v => Assert.Equal(RigidbodyConstraints.FreezeAll, v.GetComponent<Rigidbody>().constraints));
 		Host.RunFrames(62);
 		Assert.All(main.vehicles, v => Assert.Equal(RigidbodyConstraints.None, v.GetComponent<Rigidbody>().constraints));

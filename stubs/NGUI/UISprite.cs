@@ -1,4 +1,2 @@
-// Stand-in for NGUI: a sprite from an atlas, by name.
-public class UISprite : UIWidget {
-	public string spriteName;
-}
+// Stand-in for NGUI: a sprite from an atlas.
+public class UISprite : UIWidget { }

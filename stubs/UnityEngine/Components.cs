@@ -6,7 +6,7 @@ namespace UnityEngine
 {
 	public class Camera : Behaviour
 	{
-		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000, depth;
+		public float fieldOfView = 60, orthographicSize = 5, nearClipPlane = 0.3f, farClipPlane = 1000;
 		public bool orthographic;
 		public RenderTexture targetTexture;
 		public float[] layerCullDistances = new float[32];
@@ -22,13 +22,8 @@ namespace UnityEngine
 		}
 	}
 
-	public class AudioClip : Object { }
-
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
-		public float volume = 1, pitch = 1;
-		public bool loop;
 		public bool isPlaying { get; private set; }
 		public void Play() => isPlaying = true;
 		public void Stop() => isPlaying = false;
@@ -39,7 +34,7 @@ namespace UnityEngine
 		public static float volume = 1;
 	}
 
-	public enum ParticleSystemRenderMode { Billboard, Stretch, HorizontalBillboard, VerticalBillboard, Mesh, None }
+	public enum ParticleSystemRenderMode { }
 
 	public class ParticleSystem : Component
 	{
@@ -48,10 +43,7 @@ namespace UnityEngine
 		public void Stop() => isPlaying = false;
 	}
 
-	public class ParticleEmitter : Component
-	{
-		public bool emit;
-	}
+	public class ParticleEmitter : Component { }
 
 	public class AnimationState
 	{
@@ -65,13 +57,11 @@ namespace UnityEngine
 		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState();
 	}
 
-	public enum LightShadows { None, Hard, Soft }
+	public enum LightShadows { None, Hard }
 
 	public class Light : Behaviour
 	{
 		public LightShadows shadows;
-		public float intensity = 1;
-		public Color color = Color.white;
 	}
 
 	public static class RenderSettings
@@ -87,8 +77,6 @@ namespace UnityEngine
 	public class Renderer : Component
 	{
 		public bool enabled = true;
-		public Material material;
-		public Material sharedMaterial { get => material; set => material = value; }
 	}
 
 	public class MeshRenderer : Renderer { }
@@ -110,7 +98,6 @@ namespace UnityEngine
 		public Vector2[] uv { get => (Vector2[])u.Clone(); set => u = (Vector2[])value.Clone(); }
 		public Vector2[] uv2 { get => (Vector2[])u2.Clone(); set => u2 = (Vector2[])value.Clone(); }
 		public int[] triangles { get => (int[])t.Clone(); set => t = (int[])value.Clone(); }
-		public int vertexCount => v.Length;
 	}
 
 	public class Texture : Object
@@ -127,8 +114,6 @@ namespace UnityEngine
 		int At(int x, int y) => (y % height + height) % height * width + (x % width + width) % width;
 		public Color GetPixel(int x, int y) => px[At(x, y)];
 		public void SetPixel(int x, int y, Color color) => px[At(x, y)] = color;
-		public Color[] GetPixels() => (Color[])px.Clone();
-		public void SetPixels(Color[] colors) => px = (Color[])colors.Clone();
 		public void Apply(bool updateMipmaps = true, bool makeNoLongerReadable = false) { }
 
 		public byte[] GetRawTextureData()
@@ -155,7 +140,6 @@ namespace UnityEngine
 	public class Shader : Object
 	{
 		public static Shader Find(string name) => new Shader { name = name };
-		public bool isSupported => true;
 	}
 
 	public struct Vector4
@@ -169,19 +153,12 @@ namespace UnityEngine
 		readonly Dictionary<string, object> values = new Dictionary<string, object>();
 		public Shader shader;
 		public Material(Shader shader) { this.shader = shader; }
-		public Material(Material source) { shader = source.shader; values = new Dictionary<string, object>(source.values); name = source.name; }
 
 		T Get<T>(string n) => values.TryGetValue(n, out var v) && v is T t ? t : default;
-		public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
-		public Texture mainTexture { get => GetTexture("_MainTex"); set => SetTexture("_MainTex", value); }
 		public void SetFloat(string name, float value) => values[name] = value;
 		public float GetFloat(string name) => Get<float>(name);
 		public void SetVector(string name, Vector4 value) => values[name] = value;
 		public Vector4 GetVector(string name) => Get<Vector4>(name);
-		public void SetColor(string name, Color value) => values[name] = value;
-		public Color GetColor(string name) => Get<Color>(name);
-		public void SetTexture(string name, Texture value) => values[name] = value;
-		public Texture GetTexture(string name) => Get<Texture>(name);
 	}
 
 	public struct Rect
@@ -194,7 +171,6 @@ namespace UnityEngine
 	public class GUITexture : Behaviour
 	{
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
-		public Texture texture;
 		public Rect pixelInset;
 
 		// Its screen rectangle: the position and scale as fractions of the screen, widened by pixelInset.

@@ -54,7 +54,6 @@ namespace UnityEngine
 			level = null;
 			Time.t = 0; Time.deltaTime = 0; Time.realtimeSinceStartup = 0; Time.timeScale = 1;
 			Input.Reset();
-			Application.loadedLevelName = "";
 			data = Path.Combine(dataFolder, "data");
 			PlayerPrefs.Use(Path.Combine(dataFolder, "prefs"));
 		}
@@ -98,8 +97,7 @@ namespace UnityEngine
 
 		internal static void Load(string name)
 		{
-			foreach (var g in objects.ToArray()) if (!g.prefab && !g.keep && g.transform.p is null) g.Kill();
-			Application.loadedLevelName = name;
+			foreach (var g in objects.ToArray()) if (!g.prefab && g.transform.p is null) g.Kill();
 			if (scenes.TryGetValue(name, out var build)) Build(build);
 			else Debug.LogError("Level '" + name + "' couldn't be loaded because it has not been added to the build settings.");
 		}
@@ -136,7 +134,6 @@ namespace UnityEngine
 		public static float time => (float)t;
 		public static float deltaTime { get; internal set; }
 		public static float realtimeSinceStartup { get; internal set; }
-		public static int frameCount => Host.frameCount;
 		public static float timeScale = 1, fixedDeltaTime = 0.02f;
 	}
 
@@ -151,7 +148,6 @@ namespace UnityEngine
 
 		public static void PressKey(KeyCode k) => next.Add(k);
 		public static bool GetKeyDown(KeyCode k) => down.Contains(k);
-		public static bool GetKey(KeyCode k) => down.Contains(k);
 		public static void SetMouseButton(int button, bool isHeld) => held[button] = isHeld;
 		public static bool GetMouseButton(int button) => held[button];
 		public static bool GetMouseButtonDown(int button) => held[button] && first[button] == Host.frameCount;
@@ -179,21 +175,13 @@ namespace UnityEngine
 		}
 	}
 
-	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+	public enum TouchPhase { Began, Stationary, Ended }
 
 	public struct Touch
 	{
-		public int fingerId;
-		public Vector2 position, deltaPosition;
+		public Vector2 position;
 		public TouchPhase phase;
 	}
 
-	public enum KeyCode
-	{
-		None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-		UpArrow = 273, DownArrow, RightArrow, LeftArrow,
-		RightShift = 303, LeftShift, RightControl, LeftControl
-	}
+	public enum KeyCode { Escape = 27 }
 }

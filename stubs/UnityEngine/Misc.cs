@@ -10,8 +10,6 @@ namespace UnityEngine
 	public static class Application
 	{
 		public static int targetFrameRate = -1;
-		public static bool isPlaying => true;
-		public static string loadedLevelName { get; internal set; } = "";
 		public static string persistentDataPath { get { Directory.CreateDirectory(Host.data); return Host.data; } }
 		public static void LoadLevel(string name) { if (Host.inFrame) Host.level = name; else Host.Load(name); }
 		public static void Quit() => Host.quit = true;
@@ -21,7 +19,6 @@ namespace UnityEngine
 	public static class Debug
 	{
 		public static void Log(object message) => Console.WriteLine(message ?? "Null");
-		public static void LogWarning(object message) => Log(message);
 		public static void LogError(object message) => Log(message);
 		public static void Break() { }
 	}
@@ -64,12 +61,8 @@ namespace UnityEngine
 
 		public static void SetInt(string key, int value) => Set(key, value);
 		public static void SetFloat(string key, float value) => Set(key, value);
-		public static void SetString(string key, string value) => Set(key, value);
 		public static int GetInt(string key, int defaultValue = 0) => Get(key, defaultValue);
 		public static float GetFloat(string key, float defaultValue = 0) => Get(key, defaultValue);
-		public static string GetString(string key, string defaultValue = "") => Get(key, defaultValue);
-		public static bool HasKey(string key) => D.ContainsKey(key);
-		public static void DeleteKey(string key) { D.Remove(key); Save(); }
 		public static void DeleteAll() { D.Clear(); Save(); }
 	}
 
@@ -84,18 +77,14 @@ namespace UnityEngine
 			var b = File.ReadAllBytes(f + ".png");
 			return new Texture2D(BigEndian(b, 16), BigEndian(b, 20)) { name = Path.GetFileName(path) };
 		}
-		public static T Load<T>(string path) where T : Object => Load(path) as T;
 		static int BigEndian(byte[] b, int i) => b[i] << 24 | b[i + 1] << 16 | b[i + 2] << 8 | b[i + 3];
 	}
 
-	public sealed class SerializeField : Attribute { }
 	public sealed class HideInInspector : Attribute { }
 	public sealed class ExecuteInEditMode : Attribute { }
 	public sealed class AddComponentMenu : Attribute { public AddComponentMenu(string menuName) { } }
-	public sealed class RequireComponent : Attribute { public RequireComponent(params Type[] types) { } }
 
-	[Flags]
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSaveInEditor = 4, NotEditable = 8, DontSaveInBuild = 16, DontUnloadUnusedAsset = 32, DontSave = 52, HideAndDontSave = 61 }
-	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
-	public enum Space { World, Self }
+	public enum HideFlags { DontSave = 52 }
+	public enum SendMessageOptions { RequireReceiver }
+	public enum Space { Self }
 }

@@ -22,8 +22,6 @@ namespace UnityEngine
 		public override int GetHashCode() => base.GetHashCode();
 		public override string ToString() => name + " (" + GetType().FullName + ")";
 
-		public static T Instantiate<T>(T original) where T : Object => Clone(original, null, default, null, false);
-		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays = false) where T : Object => Clone(original, null, default, parent, worldPositionStays);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent = null) where T : Object => Clone(original, position, rotation, parent, false);
 
 		public static void Destroy(Object o) { if (Host.inFrame) Host.doomed.Add(o); else DestroyImmediate(o); }
@@ -33,9 +31,6 @@ namespace UnityEngine
 			else if (o is Component c) c.Kill();
 			else if (o is not null) o.destroyed = true;
 		}
-		public static void DontDestroyOnLoad(Object o) { if (o is Component c) o = c.gameObject; if (o is GameObject g) g.keep = true; }
-		public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-		public static Object FindObjectOfType(Type t) => Host.Live<Component>().FirstOrDefault(t.IsInstanceOfType);
 		public static T[] FindObjectsOfType<T>() where T : Object => Host.Live<T>().ToArray();
 
 		static readonly HashSet<Type> core = new HashSet<Type> { typeof(object), typeof(Object), typeof(Component), typeof(Behaviour), typeof(MonoBehaviour) };
@@ -118,7 +113,7 @@ namespace UnityEngine
 	public sealed class GameObject : Object
 	{
 		internal readonly List<Component> comps = new List<Component>();
-		internal bool prefab, keep, self = true;
+		internal bool prefab, self = true;
 		public string tag = "Untagged";
 		public int layer;
 		public Transform transform { get; }
@@ -137,13 +132,10 @@ namespace UnityEngine
 		public bool activeSelf => self;
 		public bool activeInHierarchy => self && (transform.p is null || transform.p.gameObject.activeInHierarchy);
 		public void SetActive(bool v) { if (self != v) { self = v; Refresh(); } }
-		public bool CompareTag(string t) => tag == t;
 
 		public T GetComponent<T>() => comps.OfType<T>().FirstOrDefault();
 		public Component GetComponent(Type t) => comps.FirstOrDefault(t.IsInstanceOfType);
-		public Component GetComponent(string t) => comps.FirstOrDefault(c => c.GetType().Name == t);
 		public T[] GetComponents<T>() => comps.OfType<T>().ToArray();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps.OfType<T>()).ToArray();
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => Tree(includeInactive).SelectMany(g => g.comps).Where(t.IsInstanceOfType).ToArray();
 		public T GetComponentInParent<T>() { for (var t = transform; t is not null; t = t.p) if (t.gameObject.GetComponent<T>() is T c) return c; return default; }
@@ -168,7 +160,6 @@ namespace UnityEngine
 		{
 			if (!Host.Send(this, methodName, value) && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
-		public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
 
 		public static GameObject Find(string name)
 		{
@@ -176,8 +167,6 @@ namespace UnityEngine
 			return Host.Live<Transform>().FirstOrDefault(t => Path(t, s, s.Length - 1))?.gameObject;
 		}
 		static bool Path(Transform t, string[] s, int i) => i < 0 || (s[i] == "" ? i == 0 && t is null : t is not null && t.name == s[i] && Path(t.p, s, i - 1));
-		public static GameObject FindWithTag(string tag) => FindGameObjectsWithTag(tag).FirstOrDefault();
-		public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Live<Transform>().Select(t => t.gameObject).Where(g => g.tag == tag).ToArray();
 
 		internal void Refresh()
 		{
@@ -203,18 +192,14 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
+		public string tag => go.tag;
 		public bool CompareTag(string t) => go.tag == t;
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public Component GetComponent(Type t) => go.GetComponent(t);
-		public Component GetComponent(string t) => go.GetComponent(t);
 		public T[] GetComponents<T>() => go.GetComponents<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public Component[] GetComponentsInChildren(Type t, bool includeInactive = false) => go.GetComponentsInChildren(t, includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
-		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
 		internal virtual void Kill() { destroyed = true; go.comps.Remove(this); }
 	}
 
@@ -222,7 +207,6 @@ namespace UnityEngine
 	{
 		internal bool on = true;
 		public bool enabled { get => on; set { if (on != value) { on = value; (this as MonoBehaviour)?.Sync(); } } }
-		public bool isActiveAndEnabled => on && go.activeInHierarchy;
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -263,15 +247,9 @@ namespace UnityEngine
 			c.Step();
 			return c;
 		}
-		public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-		public void StopCoroutine(IEnumerator routine) { foreach (var c in Host.routines) if (c.root == routine) c.done = true; }
 		public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == (object)this) c.done = true; }
 
-		public void Invoke(string methodName, float time) => InvokeRepeating(methodName, time, 0);
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Invocation { owner = this, method = methodName, next = Time.t + time, rate = repeatRate });
-		public void CancelInvoke() => Host.invokes.ForEach(v => v.done |= v.owner == (object)this);
-		public void CancelInvoke(string methodName) => Host.invokes.ForEach(v => v.done |= v.owner == (object)this && v.method == methodName);
-	}
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Invocation { owner = this, method = methodName, next = Time.t + time, rate = repeatRate });	}
 
 	class Invocation
 	{
@@ -292,31 +270,20 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction { }
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal readonly float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal readonly MonoBehaviour owner;
-		internal readonly IEnumerator root;
 		readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		internal bool done;
 		int frame;
-		double until;
 		Coroutine wait;
 
-		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; root = routine; stack.Push(routine); }
-		internal bool Ready => !done && owner.Runs && frame < Host.frameCount && Time.t >= until && (wait == null || wait.done);
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine) { this.owner = owner; stack.Push(routine); }
+		internal bool Ready => !done && owner.Runs && frame < Host.frameCount && (wait == null || wait.done);
 
 		internal void Step()
 		{
 			frame = Host.frameCount;
-			until = 0;
 			wait = null;
 			try
 			{
@@ -325,7 +292,6 @@ namespace UnityEngine
 					var e = stack.Peek();
 					if (!e.MoveNext()) { stack.Pop(); continue; }
 					if (e.Current is IEnumerator n) { stack.Push(n); continue; }
-					if (e.Current is WaitForSeconds w) until = Time.t + w.seconds;
 					wait = e.Current as Coroutine;
 					return;
 				}

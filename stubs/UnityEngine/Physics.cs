@@ -5,20 +5,13 @@ using System.Linq;
 namespace UnityEngine
 {
 	[Flags]
-	public enum RigidbodyConstraints { None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126 }
-	public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+	public enum RigidbodyConstraints { None = 0, FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64, FreezePosition = 14, FreezeAll = 126 }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
 		public float mass = 1;
 		public RigidbodyConstraints constraints;
-
-		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-		{
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse) force /= mass;
-			velocity += mode == ForceMode.Force || mode == ForceMode.Acceleration ? force * Time.deltaTime : force;
-		}
 
 		internal void Step()
 		{
@@ -110,7 +103,6 @@ namespace UnityEngine
 		public float distance;
 		public Collider collider;
 		public Transform transform => collider?.transform;
-		public Rigidbody rigidbody => collider?.attachedRigidbody;
 	}
 
 	public class Collision
@@ -119,7 +111,6 @@ namespace UnityEngine
 		public Collider collider;
 		public Rigidbody rigidbody => collider.attachedRigidbody;
 		public GameObject gameObject => rigidbody ? rigidbody.gameObject : collider.gameObject;
-		public Transform transform => gameObject.transform;
 	}
 
 	public static class Physics

@@ -1,6 +1,5 @@
 // Stand-in for the Unity engine: rotation quaternion.
 using System;
-using System.Globalization;
 
 namespace UnityEngine
 {
@@ -24,9 +23,6 @@ namespace UnityEngine
 			return v + q.w * t + Vector3.Cross(u, t);
 		}
 
-		public static bool operator ==(Quaternion a, Quaternion b) => Dot(a, b) > 0.999999f;
-		public static bool operator !=(Quaternion a, Quaternion b) => !(a == b);
-
 		public static float Dot(Quaternion a, Quaternion b) => a.x * b.x + a.y * b.y + a.z * b.z + a.w * b.w;
 
 		public static float Angle(Quaternion a, Quaternion b)
@@ -43,8 +39,6 @@ namespace UnityEngine
 				return m < Mathf.Epsilon ? identity : new Quaternion(x / m, y / m, z / m, w / m);
 			}
 		}
-
-		public void Normalize() { this = normalized; }
 
 		public static Quaternion Inverse(Quaternion q)
 		{
@@ -75,7 +69,6 @@ namespace UnityEngine
 				else ey = Mathf.Atan2(-2f * (x * z - w * y), 1f - 2f * (y * y + z * z));
 				return new Vector3(Wrap(ex), Wrap(ey), Wrap(ez));
 			}
-			set { this = Euler(value); }
 		}
 
 		static float Wrap(float rad)
@@ -125,13 +118,6 @@ namespace UnityEngine
 			return AngleAxis(angle, a);
 		}
 
-		public static Quaternion Lerp(Quaternion a, Quaternion b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			float s = Dot(a, b) < 0f ? -t : t;
-			return new Quaternion(a.x + (b.x * s - a.x * t), a.y + (b.y * s - a.y * t), a.z + (b.z * s - a.z * t), a.w + (b.w * s - a.w * t)).normalized;
-		}
-
 		public static Quaternion Slerp(Quaternion a, Quaternion b, float t) => SlerpUnclamped(a, b, Mathf.Clamp01(t));
 
 		public static Quaternion SlerpUnclamped(Quaternion a, Quaternion b, float t)
@@ -154,9 +140,5 @@ namespace UnityEngine
 			float a = Angle(from, to);
 			return a == 0f ? to : SlerpUnclamped(from, to, Math.Min(1f, maxDegreesDelta / a));
 		}
-
-		public override string ToString() => string.Format(CultureInfo.InvariantCulture, "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w);
-		public override bool Equals(object o) => o is Quaternion q && x == q.x && y == q.y && z == q.z && w == q.w;
-		public override int GetHashCode() => HashCode.Combine(x, y, z, w);
 	}
 }

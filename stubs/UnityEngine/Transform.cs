@@ -25,11 +25,9 @@ namespace UnityEngine
 		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 lossyScale => p is null ? localScale : Vector3.Scale(p.lossyScale, localScale);
 		public Vector3 forward => rotation * Vector3.forward;
-		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
 
 		public Transform parent { get => p; set => SetParent(value); }
-		public Transform root => p is null ? this : p.root;
 		public int childCount => kids.Count;
 		public Transform GetChild(int index) => kids[index];
 		public IEnumerator GetEnumerator() => kids.ToArray().GetEnumerator();
@@ -63,7 +61,6 @@ namespace UnityEngine
 		}
 		public Vector3 InverseTransformPoint(Vector3 v) => Div(Quaternion.Inverse(localRotation) * ((p is null ? v : p.InverseTransformPoint(v)) - localPosition), localScale);
 		public Vector3 TransformDirection(Vector3 v) => rotation * v;
-		public Vector3 InverseTransformDirection(Vector3 v) => Quaternion.Inverse(rotation) * v;
 		internal static Vector3 Div(Vector3 a, Vector3 b) => new Vector3(b.x == 0 ? 0 : a.x / b.x, b.y == 0 ? 0 : a.y / b.y, b.z == 0 ? 0 : a.z / b.z);
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
@@ -72,8 +69,6 @@ namespace UnityEngine
 			else rotation = Quaternion.Euler(eulers) * rotation;
 		}
 		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) => Rotate(new Vector3(x, y, z), relativeTo);
-		public void LookAt(Transform target) => LookAt(target.position, Vector3.up);
-		public void LookAt(Transform target, Vector3 worldUp) => LookAt(target.position, worldUp);
 		public void LookAt(Vector3 worldPosition) => LookAt(worldPosition, Vector3.up);
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
 		{

@@ -4,10 +4,6 @@ using UnityEngine;
 public abstract class CarController : MonoBehaviour {
 	public Drivetrain drivetrain;
 	public float maxAcceleration = 5, brakeDeceleration = 10, maxSpeed = 30, steerSpeed = 6;
-	public float throttle { get; private set; }
-	public float brake { get; private set; }
-	public float handbrake { get; private set; }
-	public float steering { get; private set; }
 	protected Rigidbody body;
 
 	protected abstract void GetInput(out float throttleInput, out float brakeInput, out float steerInput, out float handbrakeInput, out float clutchInput, out bool startEngineInput, out int targetGear);
@@ -20,7 +16,6 @@ public abstract class CarController : MonoBehaviour {
 	protected virtual void FixedUpdate() {
 		float t, b, s, h, clutch; bool start; int g;
 		GetInput(out t, out b, out s, out h, out clutch, out start, out g);
-		throttle = t; brake = b; steering = s; handbrake = h;
 		drivetrain.gear = Mathf.Clamp(g, 0, drivetrain.forwardGears + 1);
 		float dt = Time.deltaTime, dir = drivetrain.gear > 1 ? 1 : drivetrain.gear == 0 ? -1 : 0;
 		float speed = Vector3.Dot(body.velocity, transform.forward) + dir * t * maxAcceleration * dt;

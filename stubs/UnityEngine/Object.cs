@@ -249,7 +249,8 @@ namespace UnityEngine
 		}
 		public void StopAllCoroutines() { foreach (var c in Host.routines) if (c.owner == (object)this) c.done = true; }
 
-		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Invocation { owner = this, method = methodName, next = Time.t + time, rate = repeatRate });	}
+		public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.invokes.Add(new Invocation { owner = this, method = methodName, next = Time.t + time, rate = repeatRate });
+	}
 
 	class Invocation
 	{

@@ -91,7 +91,8 @@ public static partial class Scenes {
 		return map.gameObject;
 	}
 
-	// A 60 x 60 field with a grid of 3 x 3 plants and four auto-drive corners.
+	// A 60 x 60 field with a grid of 3 x 3 plants. Auto drive goes up and down 25 lanes 2.2 m apart,
+	// taking every fourth lane in turn so that each turn is wider than the tractor's turning circle.
 	static GameObject FarmPrefab() {
 		Farm farm = Obj("ferma_standard", null, typeof(Farm)).GetComponent<Farm>();
 		Box(farm.gameObject, "farm", 60, 10, 60);
@@ -110,8 +111,8 @@ public static partial class Scenes {
 				p.corn[s].SetActive(false);
 			}
 		}
-		farm.auto_drive_waypoints = new Transform[4];
-		for (int i = 0; i < 4; i++) farm.auto_drive_waypoints[i] = At(Obj("auto_drive" + i, farm.transform), i == 1 || i == 2 ? 25 : -25, 0, i < 2 ? -25 : 25).transform;
+		farm.auto_drive_waypoints = new Transform[50];
+		for (int i = 0; i < 50; i++) farm.auto_drive_waypoints[i] = At(Obj("auto_drive" + i, farm.transform), i / 2 * 4 % 25 * 2.2f - 26.4f, 0, (i / 2 + i % 2) % 2 == 0 ? -26 : 26).transform;
 		return farm.gameObject;
 	}
 

@@ -175,6 +175,27 @@ public class FieldWorkTests : TestHost {
 	}
 
 	[Fact]
+	public void AutoDrivePloughsThenSowsTheWholeField() {
+		NewGame();
+		Hitch(0, 1);
+		Enter(0, 0);
+		Send(V(0), "Work", true);
+		Send(V(0), "AutoDrive");
+		Host.RunFrames(26000);
+		Assert.Equal(1, Level.GetFarmLevel(0));
+		Send(V(0), "AutoDrive");
+		Send(V(0), "Work", false);
+		Send(V(0), "Detach");
+		Send(V(0), "OnTriggerExit", M(1).trailer_attach.GetComponent<Collider>());
+		Hitch(0, 2);
+		main.SetSeederSeedType(0);
+		Send(V(0), "Work", true);
+		Send(V(0), "AutoDrive");
+		Host.RunFrames(26000);
+		Assert.Equal(2, Level.GetFarmLevel(0));
+	}
+
+	[Fact]
 	public void TrailerTakesGrainFromTheCombine() {
 		NewGame();
 		V(1).combine_harvest_progress = 30;

@@ -24,6 +24,15 @@ public class FieldWorkTests : TestHost {
 	void Hitch(int v, int m) { Send(V(v), "OnTriggerEnter", M(m).trailer_attach.GetComponent<Collider>()); }
 	void Enter(int v, int farm) { Send(V(v), "OnTriggerEnter", main.farms[farm].GetComponent<Collider>()); }
 
+	// Tractor 0 lifts and unhitches the plough and drives off it, then hitches the seeder with seed type seed.
+	void SwapPloughForSeeder(int seed) {
+		Send(V(0), "Work", false);
+		Send(V(0), "Detach");
+		Send(V(0), "OnTriggerExit", M(1).trailer_attach.GetComponent<Collider>());
+		Hitch(0, 2);
+		main.SetSeederSeedType(seed);
+	}
+
 	static Plant[] Plants(Farm f) { return f.GetComponentsInChildren<Plant>(true); }
 
 	// Moves the implement's working spot over the whole field, one frame a step, until the level changes.
@@ -107,11 +116,7 @@ public class FieldWorkTests : TestHost {
 		Assert.Equal(1, Level.GetFarmLevel(0));
 		Assert.True(main.minimap.minimap_farms[0].states[1].activeSelf);
 		Assert.Equal(0, f.paintedPixels);
-		Send(V(0), "Work", false);
-		Send(V(0), "Detach");
-		Send(V(0), "OnTriggerExit", M(1).trailer_attach.GetComponent<Collider>());
-		Hitch(0, 2);
-		main.SetSeederSeedType(1);
+		SwapPloughForSeeder(1);
 		Send(V(0), "Work", true);
 		M(2).center_of_action.position = f.transform.position;
 		Host.RunFrames(1);
@@ -184,11 +189,7 @@ public class FieldWorkTests : TestHost {
 		Host.RunFrames(26000);
 		Assert.Equal(1, Level.GetFarmLevel(0));
 		Send(V(0), "AutoDrive");
-		Send(V(0), "Work", false);
-		Send(V(0), "Detach");
-		Send(V(0), "OnTriggerExit", M(1).trailer_attach.GetComponent<Collider>());
-		Hitch(0, 2);
-		main.SetSeederSeedType(0);
+		SwapPloughForSeeder(0);
 		Send(V(0), "Work", true);
 		Send(V(0), "AutoDrive");
 		Host.RunFrames(26000);

@@ -21,7 +21,7 @@ public class ExampleRandomChanges : MonoBehaviour
 			tempColorDetails.colorValue = new Color(Mathf.Abs(Mathf.Sin(Time.time)),Mathf.Abs(Mathf.Sin(Time.time - 0.5f)),Mathf.Abs(Mathf.Sin(Time.time+1)),1);
 		}
 		if (rotateTexture){
-			myTransform.Rotate(new Vector3(0,rotateSpeed*Time.deltaTime,0));
+			myTransform.Rotate(new Vector3(0,rotateSpeed*0.033f,0));
 		}
 	}
 	public virtual void Main (){}

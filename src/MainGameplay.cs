@@ -383,11 +383,11 @@ bool doneOnce=false;
                 fuel_bar.value = vehicles[curr_driving_vehicle].fuel_percent;
             else
                 fuel_bar.value = 0;
-            // The "#,####" and "#,###" formats group thousands. A value of 0 prints an empty
-            // string.
+            // The "#,####" and "#,##0" formats group thousands. "#,####" prints an empty string
+            // for 0.
             val_get.text = Trailer.getCoin.ToString("#,####");
-            val_money.text = money.ToString("#,###");
-            val_money_shop.text = money.ToString("#,###");
+            val_money.text = money.ToString("#,##0");
+            val_money_shop.text = money.ToString("#,##0");
             //************************************************
 
             if (fade_to_transparent)
@@ -597,6 +597,7 @@ bool doneOnce=false;
         }
          //*********************************************************total time played from start of campaign
         Level.SetTotalTime(Level.GetTotalTime()+playtime_seconds);
+        playtime_seconds = 0;
         // curr_tut is the next step to show, so the last shown step is stored. On load it is
         // restored and ShowNext is called while it is below 9.
         Level.SetLastTutorial(Mathf.Max(tutorial.curr_tut-1, 0));//curr_tut nexr to show
@@ -1269,14 +1270,14 @@ bool doneOnce=false;
         if (money >= 50000)
         {
             CloseMsgPanel();
-            money -= 50000;
-            //***************record so that minimap unlocks field
-            Level.SetOwnedFarm(vehicles[curr_driving_vehicle].current_farm, 1);
-            minimap.minimap_farms[vehicles[curr_driving_vehicle].current_farm].Unlock();
-
             //******************now we can work in field
             if (vehicles[curr_driving_vehicle].current_farm != -1)
             {
+                money -= 50000;
+                //***************record so that minimap unlocks field
+                Level.SetOwnedFarm(vehicles[curr_driving_vehicle].current_farm, 1);
+                minimap.minimap_farms[vehicles[curr_driving_vehicle].current_farm].Unlock();
+
                 //**********now we have access to wor button
                 vehicles[curr_driving_vehicle].entered_farm = true;
             }

@@ -64,8 +64,8 @@ public class MainMenu : MonoBehaviour {
 		Panel_NewGame.Initiate();
 		Panel_NewGamePopup.Initiate(); 
 		
-		val_money.text = Level.GetMoney().ToString("#,###");
-		val_playtime.text = (Level.GetTotalTime()/3600).ToString("#,###")+" HOURS";
+		val_money.text = Level.GetMoney().ToString("#,##0");
+		val_playtime.text = (Level.GetTotalTime()/3600).ToString("#,##0")+" HOURS";
 		
 		this.transition.gameObject.SetActive(true);
 		fade_to_transparent = true; 

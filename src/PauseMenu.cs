@@ -9,8 +9,8 @@ public class PauseMenu : MonoBehaviour
 
 	public void RefreshStats ()
 	{
-		val_money.text = main.money.ToString ("#,###") ;
-		val_playtime.text = (Level.GetTotalTime () / 3600).ToString ("#,###") + " HOURS" ;
+		val_money.text = main.money.ToString ("#,##0") ;
+		val_playtime.text = (Level.GetTotalTime () / 3600).ToString ("#,##0") + " HOURS" ;
 	}
 
 	public void SetPanel (int p)

@@ -192,6 +192,7 @@ public class Trailer : MonoBehaviour {
 			if(remorca_particles != null) {
 				unload_harvest = false;
 			}
+			count = 0;
 
 			// This releases the handbrake of whatever vehicle is being driven, which may differ
 			// from the one the trailer is hitched to.
@@ -287,7 +288,7 @@ public class Trailer : MonoBehaviour {
 				if(Time.time - last_update_unload > 0.1f) {
 					if(percent_loaded > 0) {
 						// getCoin records the total payout at the first sold unit, e.g. 40 units
-						// gives 1000; count resets when the trailer empties.
+						// gives 1000; count resets when the trailer empties or leaves.
 						if (count == 0)
 						{
 							// Each unit sold pays 25 and is added to main.money without saving
@@ -347,9 +348,9 @@ public class Trailer : MonoBehaviour {
 					remorca_pivot_bena.localEulerAngles = new Vector3(Mathf.LerpAngle(remorca_pivot_bena.localEulerAngles.x, -30, Time.deltaTime * 1), remorca_pivot_bena.localEulerAngles.y, remorca_pivot_bena.localEulerAngles.z);
 					remorca_pivot_usa.localEulerAngles = new Vector3(Mathf.LerpAngle(remorca_pivot_usa.localEulerAngles.x, 30, Time.deltaTime * 1), remorca_pivot_usa.localEulerAngles.y, remorca_pivot_usa.localEulerAngles.z);
 
-					// After LerpAngle, localEulerAngles reads back in 0..360, so a value under -29
-					// cannot show up and the tip stays at 0 until the trailer leaves.
-					if(remorca_pivot_bena.localEulerAngles.x < -29) {
+					// After LerpAngle, localEulerAngles reads back in 0..360, so -30 reads as 330;
+					// DeltaAngle turns it back into -30.
+					if(Mathf.DeltaAngle(0, remorca_pivot_bena.localEulerAngles.x) < -29) {
 						remorca_pivot_bena.localEulerAngles = new Vector3(-30, remorca_pivot_bena.localEulerAngles.y, remorca_pivot_bena.localEulerAngles.z);
 						unloading_harvest_anim = 0;
 					}
@@ -357,7 +358,7 @@ public class Trailer : MonoBehaviour {
 					remorca_pivot_bena.localEulerAngles = new Vector3(remorca_pivot_bena.localEulerAngles.x, remorca_pivot_bena.localEulerAngles.y, Mathf.LerpAngle(remorca_pivot_bena.localEulerAngles.z, -30, Time.deltaTime * 1));
 					remorca_pivot_usa.localEulerAngles = new Vector3(remorca_pivot_usa.localEulerAngles.x, remorca_pivot_usa.localEulerAngles.y, Mathf.LerpAngle(remorca_pivot_usa.localEulerAngles.z, 30, Time.deltaTime * 1));
 
-					if(remorca_pivot_bena.localEulerAngles.z < -29) {
+					if(Mathf.DeltaAngle(0, remorca_pivot_bena.localEulerAngles.z) < -29) {
 						remorca_pivot_bena.localEulerAngles = new Vector3(remorca_pivot_bena.localEulerAngles.x, remorca_pivot_bena.localEulerAngles.y, -30);
 						unloading_harvest_anim = 0;
 					}

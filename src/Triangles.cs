@@ -8,6 +8,8 @@ public class Triangles : MonoBehaviour {
 	public static Mesh[] meshes; 
 	[NonSerialized]
 	public static int currentTris;
+	[NonSerialized]
+	public static int currentWidth;
 	
 	/// <summary>
 	/// All meshes must still exist; destroyed ones show as null, which forces a rebuild.
@@ -34,9 +36,9 @@ public class Triangles : MonoBehaviour {
 	
 	public static Mesh[] GetMeshes(int totalWidth, int totalHeight) 
 	{
-		// The cache is keyed only by the cell count, so 100x50 and 50x100 share meshes even though
-		// the vertex positions differ.
-		if(HasMeshes() && currentTris == (totalWidth * totalHeight))
+		// The cache is keyed by the cell count and the width, so 100x50 and 50x100 get their own
+		// meshes.
+		if(HasMeshes() && currentTris == (totalWidth * totalHeight) && currentWidth == totalWidth)
 			return meshes;
 
 		// maximum number of triangles in a mesh is 65000/3 = 21666
@@ -44,6 +46,7 @@ public class Triangles : MonoBehaviour {
 		
 		int count = totalWidth* totalHeight;
 		currentTris = count;
+		currentWidth = totalWidth;
 		// For example, 320x240 = 76800 triangles splits into 4 meshes; the last one holds 76800 -
 		// 3*21666 = 11802.
 		int meshCount = Mathf.CeilToInt((float)count / (float)maxTris);

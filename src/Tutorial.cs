@@ -34,6 +34,7 @@ public class Tutorial : MonoBehaviour {
 	}
 
 	public void HidePause() {
+		was_active = false;
 		if(curr_tut < tutorial_containers.Length) {
 			was_active = tutorial_containers[curr_tut].activeSelf;
 			tutorial_containers[curr_tut].SetActive(false);

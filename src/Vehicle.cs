@@ -327,7 +327,9 @@ public class Vehicle : MonoBehaviour
 			// for case entered with vehicle , then exited same time
 			if (trailer != null && !trailer_attached)	
 			{
-				trailer.can_be_attached = true ;
+				// A trailer still hitched to another vehicle stays unattachable.
+				if (trailer.attached_to_vehicle == null || trailer.attached_to_vehicle == this)
+					trailer.can_be_attached = true ;
 				trailer = null ;
 			}
 		}
@@ -401,7 +403,7 @@ public class Vehicle : MonoBehaviour
 			// is about 16.7 minutes of driving or working.
 			if (Time.time - last_update_fuel > 1)
 			{
-				if ( (main.curr_driving_vehicle == runtime_id )|| working)
+				if ( engine_on && ((main.curr_driving_vehicle == runtime_id )|| working))
 				{
 					if (!sound_controller.playsounds)
 					{
@@ -410,9 +412,7 @@ public class Vehicle : MonoBehaviour
 
 					// consuma combustibil
 					current_fuel_left -- ;
-					// fuel_percent is not updated on the step that reaches exactly 0, so it stays
-					// at its last value (for 1000 capacity, 0.001).
-					if (current_fuel_left != 0)
+					if (current_fuel_left >= 0)
 					{
 						fuel_percent = current_fuel_left/fuel_tank_capacity ;
 					}
@@ -838,8 +838,7 @@ public class Vehicle : MonoBehaviour
 
 			transform.eulerAngles = new Vector3(0,transform.eulerAngles.y,0) ;
 			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationZ ;
-			// The second assignment replaces the first, so only X rotation ends up frozen.
-			GetComponent<Rigidbody>().constraints = RigidbodyConstraints.FreezeRotationX ;
+			GetComponent<Rigidbody>().constraints |= RigidbodyConstraints.FreezeRotationX ;
 
 			main.sprite_autodrive_ledoff.SetActive(false);
 			main.sprite_autodrive_ledon.SetActive(true);

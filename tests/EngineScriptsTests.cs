@@ -93,7 +93,7 @@ public class EngineScriptsTests : TestHost
 		var meshes = Triangles.GetMeshes(320, 240);
 		Assert.Equal(4, meshes.Length);
 		Assert.Equal(11802, meshes[3].triangles.Length / 3);
-		Assert.Same(meshes, Triangles.GetMeshes(240, 320));
+		Assert.Same(meshes, Triangles.GetMeshes(320, 240));
 
 		var first = meshes[0];
 		var c = new MeshContainer(first);

@@ -151,7 +151,10 @@ public class GameplayTests : TestHost {
 		Send(v, "OnTriggerEnter", main.farms[0].GetComponent<Collider>());
 		v.Work(true);
 		v.AutoDrive();
+		float fuel = v.current_fuel_left;
 		v.StartStopEngine(false);
+		Host.RunFrames(120);
+		Assert.Equal(fuel, v.current_fuel_left);
 		Assert.False(v.sound_controller.playsounds);
 		Assert.Equal(1f, v.vController.handbrakeValue);
 		Assert.False(v.working || v.auto_driving);
@@ -317,6 +320,10 @@ public class GameplayTests : TestHost {
 		Send(V, "OnTriggerEnter", main.farms[2].GetComponent<Collider>());
 		Assert.True(main.msg_purchase_field.activeSelf);
 		Assert.False(V.entered_farm);
+		Send(V, "OnTriggerExit", main.farms[2].GetComponent<Collider>());
+		main.PurchaseField();
+		Assert.Equal(1000000, main.money);
+		Send(V, "OnTriggerEnter", main.farms[2].GetComponent<Collider>());
 		main.money = 49999;
 		main.PurchaseField();
 		Assert.True(main.msg_not_enough.activeSelf);
@@ -374,6 +381,9 @@ public class GameplayTests : TestHost {
 		NewGame();
 		main.DrivingModeSet();
 		Tutorial t = main.tutorial;
+		main.Pause(true);
+		main.Pause(false);
+		Assert.True(t.tutorial_containers[0].activeSelf);
 		t.CloseCurrent();
 		Assert.Equal(1, t.curr_tut);
 		Assert.False(t.tutorial_containers[0].activeSelf);
@@ -387,5 +397,8 @@ public class GameplayTests : TestHost {
 		t.curr_tut = 9;
 		t.CloseCurrent();
 		Assert.Equal(100, t.curr_tut);
+		main.Pause(true);
+		main.Pause(false);
+		Assert.Equal(1f, Time.timeScale);
 	}
 }

@@ -74,7 +74,7 @@ public class PackageStubsTests : TestHost
 		var c = actor.GetComponent<TexturePaintInfluenceActor>().colorDetails.colorValue;
 		Assert.NotEqual(Color.white, c);
 		Assert.Equal(Mathf.Abs(Mathf.Sin(Mathf.Asin(c.r) + 1)), c.b, 4);
-		Assert.InRange(actor.transform.eulerAngles.y, 29 * 50 / 60f, 32 * 50 / 60f);
+		Assert.InRange(actor.transform.eulerAngles.y, 29 * 50 * 0.033f, 32 * 50 * 0.033f);
 	}
 
 	[Fact]

@@ -1416,8 +1416,9 @@ bool doneOnce=false;
             vehicles[curr_driving_vehicle].vController.gas = 0f;
             vehicles[curr_driving_vehicle].vController.brakeValue = 0f;
             vehicles[curr_driving_vehicle].Work(false);
-            // A rescue also refills the tank and unpauses the game.
+            // A rescue also refills the tank, starts the engine and unpauses the game.
             vehicles[curr_driving_vehicle].current_fuel_left = vehicles[curr_driving_vehicle].fuel_tank_capacity;
+            vehicles[curr_driving_vehicle].StartStopEngine(true);
             CloseMsgPanel();
             Pause(false);
         }

@@ -199,7 +199,8 @@ public class GameplayTests : TestHost {
 		NewGame();
 		Hitch(V, 1);
 		main.vehicles[1].transform.position = main.map.rescue_points[0].position;
-		V.current_fuel_left = 5;
+		V.current_fuel_left = 0;
+		Host.RunFrames(70);
 		main.Pause(true);
 		main.Rescue();
 		Assert.Equal(main.map.rescue_points[1].position, V.transform.position);
@@ -208,6 +209,8 @@ public class GameplayTests : TestHost {
 		Assert.Equal(1000f, V.current_fuel_left);
 		Assert.False(MainGameplay.paused);
 		Assert.Equal(1f, Time.timeScale);
+		Host.RunFrames(70);
+		Assert.InRange(V.current_fuel_left, 997, 999);
 		main.money = 499;
 		main.Rescue();
 		Assert.True(main.msg_not_enough.activeSelf);

@@ -328,7 +328,7 @@ public class Vehicle : MonoBehaviour
 			if (trailer != null && !trailer_attached)	
 			{
 				// A trailer still hitched to another vehicle stays unattachable.
-				if (trailer.attached_to_vehicle == null || trailer.attached_to_vehicle == this)
+				if (trailer.attached_to_vehicle == this)
 					trailer.can_be_attached = true ;
 				trailer = null ;
 			}

@@ -29,11 +29,11 @@ public class Map : MonoBehaviour {
 		farms = new Farm[this.farms_to_instantiate.Length];
 		for(int i=0;i<this.farms_to_instantiate.Length;i++)
 		{
-			GameObject gameObject=(GameObject)Instantiate(ferma_standard,this.farms_to_instantiate[i].position,this.farms_to_instantiate[i].rotation);
+			GameObject farm_object=(GameObject)Instantiate(ferma_standard,this.farms_to_instantiate[i].position,this.farms_to_instantiate[i].rotation);
 			// Parented to the map's parent, so farms are siblings of the map rather than children.
-			gameObject.transform.parent=this.gameObject.transform.parent;
-			gameObject.name="ferma_standard";
-			farms[i] = gameObject.GetComponent<Farm>();
+			farm_object.transform.parent=this.gameObject.transform.parent;
+			farm_object.name="ferma_standard";
+			farms[i] = farm_object.GetComponent<Farm>();
 			farms[i].id=i;
 			Debug.Log("i=========="+i+",,this.farms[i]======="+farms[i]);
 			// The placeholder only supplied position and rotation, so it is removed once the farm

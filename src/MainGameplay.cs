@@ -246,7 +246,7 @@ public class MainGameplay : MonoBehaviour
             {
                 bool trial = false;
                 if (Level.free_ride == 0) trial = false;
-                traffic_scripts[i] = gameObject.AddComponent<AI_Traffic>() as AI_Traffic;
+                traffic_scripts[i] = gameObject.AddComponent<AI_Traffic>();
                 traffic_scripts[i].main = this;
                 traffic_scripts[i].Go(map.waypoints[i].gameObject, vehicles[curr_driving_vehicle].gameObject, 150f, 250f, map.waypoints[i].closed, map.waypoints[i].Highway, map.waypoints[i].max_cars, false, trial);
 

@@ -392,7 +392,7 @@ bool doneOnce=false;
 
             if (fade_to_transparent)
             {
-                StartCoroutine(FadeOuter(transition, 2.5f));
+                StartCoroutine(FadeOut(transition, 2.5f));
                 fade_to_transparent = false;
             }
 
@@ -1306,7 +1306,7 @@ bool doneOnce=false;
     }
 
 
-    IEnumerator FadeOuter(UIWidget w, float durationInSeconds)
+    IEnumerator FadeOut(UIWidget w, float durationInSeconds)
     {
         // Fades from the widget's current alpha down to 0 over the given duration.
         float startA = w.alpha;

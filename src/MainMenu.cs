@@ -71,7 +71,7 @@ public class MainMenu : MonoBehaviour {
 		fade_to_transparent = true; 
 	}
 	void Start () {
-		StartCoroutine(FadeOuter(transition, 1.5f));
+		StartCoroutine(FadeOut(transition, 1.5f));
 		Time.timeScale = 1;
 		AudioListener.volume = 1; 
 		Level.SetPlayTimes(Level.GetPlayTimes()+1);
@@ -314,7 +314,7 @@ public class MainMenu : MonoBehaviour {
 		w.alpha = 1f;
 	}
 
-    private IEnumerator FadeOuter(UIWidget w, float durationInSeconds)
+    private IEnumerator FadeOut(UIWidget w, float durationInSeconds)
     {
         float startA = w.alpha;
         float currentTime = 0f;
